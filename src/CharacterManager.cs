@@ -61,6 +61,7 @@ public class CharacterManager : MonoBehaviour
 				PlayerPrefsX.SetIntArray (GameKeys.kprefCharacterAmountStatus, characterAmountStatus);
 		
 				if (Application.loadedLevel == 0) {
+						dimondText.text = string.Empty + PlayerPrefs.GetInt (GameKeys.kPrefDimondScore).ToString ();
 						for (int i = 0; i < charAmountText.Length; i++) {
 				
 								// Indexes characterAmountStatus with the text's index, so there

@@ -21,7 +21,7 @@ public class DimondsIAP : MonoBehaviour
 	
 		public void RestoreNoAds ()
 		{
-		
+				IPController.instance.RestorePurchases ();
 		}
 
 		public void SelectDimondsIAP (int index)
@@ -31,8 +31,10 @@ public class DimondsIAP : MonoBehaviour
 
 		private void OnProductPurchasedAtIndex (int indexPurchasedProduct, string purchasedType)
 		{
-				// Product index to gem reward; index 0 and any other index add nothing.
-				if (indexPurchasedProduct == 1) {
+				// Product index to gem reward; index 0 removes the ads and any other index adds nothing.
+				if (indexPurchasedProduct == 0) {
+						PlayerPrefsX.SetBool (GameKeys.kPrefRemovedAds, true);
+				} else if (indexPurchasedProduct == 1) {
 						Dimond_IAP_Reward (400);
 				} else if (indexPurchasedProduct == 2) {
 						Dimond_IAP_Reward (1000);
