@@ -25,7 +25,7 @@ public class JobTests : Play
 		Assert.Contains ("Analytics: screen Home Screen", log.ToString ());
 		Environment.SetEnvironmentVariable ("LANG", "it_IT.UTF-8");
 		Host.Start (0);
-		Environment.SetEnvironmentVariable ("LANG", null);
+		Environment.SetEnvironmentVariable ("LANG", "en_US.UTF-8");
 		Assert.Equal ("GIOCA", Shown ("Play"));
 	}
 
@@ -107,6 +107,7 @@ public class JobTests : Play
 		Assert.Same (next, Find<StandSpawner> ().currentStand);
 		Assert.Equal (next.GetComponent<SpriteRenderer> ().bounds.max.x, Rotator, 2);
 		Assert.True (GameObject.Find ("Background").transform.position.x < 0);
+		Assert.Equal (3, GameObject.Find ("Background").transform.childCount);
 	}
 
 	[Fact]
@@ -134,6 +135,9 @@ public class JobTests : Play
 		Assert.Equal ("1", Shown ("Result"));
 		Assert.Equal ("1", Shown ("Best"));
 		Assert.Contains ("Review: asked", log.ToString ());
+		Do ("wait 15");
+		Do ("background");
+		Assert.Contains ("&bestScore=1&", log.ToString ());
 	}
 
 	[Fact]

@@ -22,6 +22,7 @@ public abstract class Play
 
 	static Play ()
 	{
+		Environment.SetEnvironmentVariable ("LANG", "en_US.UTF-8");
 		Environment.SetEnvironmentVariable ("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)RewardsServer.Listen (0).LocalEndpoint).Port);
 		Levels.Register ();
 	}

@@ -27,7 +27,7 @@ namespace UnityEngine
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
 		{
 			Host.building++;
-			GameObject copy = Clone (original as GameObject ?? ((Component)original).gameObject, null);
+			GameObject copy = Clone ((GameObject)original, null);
 			Host.building--;
 			copy.name += "(Clone)";
 			copy.transform.position = position;
@@ -135,8 +135,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 
 		public Transform transform { get { return gameObject.transform; } }
-
-		public string tag { get { return gameObject.tag; } }
 
 		public T GetComponent<T> ()
 		{

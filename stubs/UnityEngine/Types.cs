@@ -46,7 +46,6 @@ namespace UnityEngine
 		public static Vector3 operator * (float f, Vector3 v) { return v * f; }
 		public static Vector3 operator / (Vector3 v, float f) { return new Vector3 (v.x / f, v.y / f, v.z / f); }
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
-		public override string ToString () { return string.Format ("({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
 	}
 
 	public struct Quaternion
@@ -106,12 +105,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random random = new System.Random ();
-
-		public static void InitState (int seed)
-		{
-			random = new System.Random (seed);
-		}
+		static readonly System.Random random = new System.Random ();
 
 		public static int Range (int min, int max)
 		{
@@ -428,7 +422,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return request.IsCompleted; } }
 		public string text { get { return request.IsCompletedSuccessfully ? request.Result : ""; } }
-		public string error { get { return request.IsFaulted ? request.Exception.InnerException.Message : null; } }
 	}
 
 	public static class JsonUtility
