@@ -284,12 +284,14 @@ public class JobTests : Play
 		Do ("click ok");
 		Assert.Empty (GUI.drawn);
 		CustomUrlSchemeAndroid.launchUrl = "jalmedex://open?device-id=J1";
+		float start = Time.time;
 		Do ("foreground");
 		Assert.Contains ("label: Welcome to Jalmedex! From now on, you'll accumulate credits playing this game.", GUI.drawn);
 		Do ("tap");
 		Do ("wait 10");
+		float played = Time.time - start;
 		Do ("background");
-		Assert.InRange (RewardsServer.credits [SystemInfo.deviceUniqueIdentifier], 9, 11);
+		Assert.Equal ((int)played, RewardsServer.credits [SystemInfo.deviceUniqueIdentifier]);
 		Assert.Contains ("playing time was", log.ToString ());
 	}
 
