@@ -22,7 +22,6 @@ namespace UnityEngine
 		}
 
 		public static Vector2 operator * (Vector2 v, float f) { return new Vector2 (v.x * f, v.y * f); }
-		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0); }
 	}
 
 	public struct Vector3
@@ -45,7 +44,6 @@ namespace UnityEngine
 		public static Vector3 operator * (Vector3 v, float f) { return new Vector3 (v.x * f, v.y * f, v.z * f); }
 		public static Vector3 operator * (float f, Vector3 v) { return v * f; }
 		public static Vector3 operator / (Vector3 v, float f) { return new Vector3 (v.x / f, v.y / f, v.z / f); }
-		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
 	}
 
 	public struct Quaternion
@@ -125,7 +123,7 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { E, Escape }
+	public enum KeyCode { Escape }
 
 	public struct Touch
 	{
