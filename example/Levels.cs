@@ -76,7 +76,7 @@ public static class Levels
 		GameObject sound = Make ("SoundManager");
 		SoundManager soundManager = sound.AddComponent<SoundManager> ();
 		soundManager.mySources = sound.AddComponent<AudioSource> ();
-		foreach (var field in typeof (SoundManager).GetFields ().Where (f => f.FieldType == typeof (AudioClip))) {
+		foreach (System.Reflection.FieldInfo field in typeof (SoundManager).GetFields ().Where (f => f.FieldType == typeof (AudioClip))) {
 			field.SetValue (soundManager, new AudioClip { name = field.Name });
 		}
 		// Kept with the SoundManager across levels, so that play time and quitting are counted in the game too.

@@ -62,7 +62,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad (Object target)
 		{
-			(target as GameObject ?? ((Component)target).gameObject).transform.Root ().gameObject.kept = true;
+			((GameObject)target).transform.Root ().gameObject.kept = true;
 		}
 
 		public static Object FindObjectOfType (Type type)
