@@ -32,6 +32,7 @@ public class JalmedexManager : MonoBehaviour
 		KGameSchema=Application.identifier.Replace(".","_").ToLower();
 		
 		Debug.Log("Schema: " + KGameSchema);
+		CancelInvoke();
 		InvokeRepeating("checkTap",15.0f,15.0f);
 		InvokeRepeating("sendToServer",300.0f,300.0f);
 		
@@ -160,7 +161,7 @@ public class JalmedexManager : MonoBehaviour
 	#region data_sending
 	void OnApplicationQuit ()
 		{
-			if (start_time > 0){
+			if (!pause && start_time > 0){
 				playing_time = playing_time + (Time.time - start_time);
 				start_time=Time.time;
 			}
@@ -233,7 +234,17 @@ public class JalmedexManager : MonoBehaviour
 	{
 			yield return www;
 			Debug.Log("WWW Ok!: " + www.text);
-			JalmedexResponse response = JsonUtility.FromJson<JalmedexResponse>(www.text);
+			JalmedexResponse response = null;
+			try {
+				response = JsonUtility.FromJson<JalmedexResponse>(www.text);
+			} catch (Exception) {
+			}
+			if (response == null || response.type == null){
+				// A failed or unreadable send frees the way for the next one.
+				if (www.url.Contains("operation=data"))
+					sending_playing_time=0;
+				yield break;
+			}
 			
 			if (response.type.CompareTo("register")==0){
 				Debug.Log("register callback: " + response.type);

@@ -16,9 +16,9 @@ public class SoundManager : Singleton<SoundManager> {
 	public AudioSource mySources;
 
 	public void EnableSound(){
-		MakeClickSound ();
 		mySources.volume = 1;
 		PlayerPrefsX.SetBool (GameKeys.kPrefIsSoundOn, true);
+		MakeClickSound ();
 	}
 
 	public void DisableSound(){

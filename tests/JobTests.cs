@@ -272,9 +272,10 @@ public class JobTests : Play
 	public void Quit ()
 	{
 		StartGame ();
+		Do ("wait 30");
 		Do ("key escape");
 		Assert.True (Host.quit);
-		Assert.Contains ("quit - end time", log.ToString ());
+		Assert.Contains ("quit - end time: 0" + Environment.NewLine, log.ToString ());
 	}
 
 	[Fact]
@@ -293,6 +294,16 @@ public class JobTests : Play
 		Do ("background");
 		Assert.Equal ((int)played, RewardsServer.credits [SystemInfo.deviceUniqueIdentifier]);
 		Assert.Contains ("playing time was", log.ToString ());
+		int port = ((System.Net.IPEndPoint)server.LocalEndpoint).Port;
+		server.Stop ();
+		Do ("foreground");
+		Do ("tap");
+		Do ("wait 10");
+		Do ("background");
+		server = RewardsServer.Listen (port);
+		Do ("foreground");
+		Do ("background");
+		Assert.Equal ((int)played + 10, RewardsServer.credits [SystemInfo.deviceUniqueIdentifier]);
 	}
 
 	[Fact]

@@ -19,11 +19,12 @@ public abstract class Play
 		.Where (t => !t.ContainsGenericParameters).SelectMany (t => t.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 		.Where (f => !f.IsLiteral && !f.IsInitOnly).Select (f => (f, f.GetValue (null))).ToList ();
 	protected readonly StringWriter log = new StringWriter ();
+	protected static System.Net.Sockets.TcpListener server = RewardsServer.Listen (0);
 
 	static Play ()
 	{
 		Environment.SetEnvironmentVariable ("LANG", "en_US.UTF-8");
-		Environment.SetEnvironmentVariable ("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)RewardsServer.Listen (0).LocalEndpoint).Port);
+		Environment.SetEnvironmentVariable ("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
 		Levels.Register ();
 	}
 

@@ -195,6 +195,11 @@ namespace UnityEngine
 		{
 			Host.routines.Add (new Coroutine { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
 		}
+
+		public void CancelInvoke ()
+		{
+			Host.routines.RemoveAll (c => c.owner == this && c.routine == null);
+		}
 	}
 
 	public class Transform : Component

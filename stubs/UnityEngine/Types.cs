@@ -410,9 +410,11 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient ();
 		internal static int pending;
 		readonly Task<string> request;
+		public readonly string url;
 
 		public WWW (string url)
 		{
+			this.url = url;
 			Interlocked.Increment (ref pending);
 			request = client.GetStringAsync (url);
 			request.ContinueWith (t => Interlocked.Decrement (ref pending));
