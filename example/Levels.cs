@@ -88,7 +88,7 @@ public static class Levels
 		analytics.AddComponent<GoogleAnalyticEvent> ();
 
 		LanguageTextRef language = Make ("LanguageTextRef").AddComponent<LanguageTextRef> ();
-		Button play = Press ("Play", canvas, () => SceneTransmit.instnace.SetFadeOut (1));
+		Button play = Press ("Play", canvas, () => SceneTransmit.instance.SetFadeOut (1));
 		language.play = play.gameObject.AddComponent<Text> ();
 		language.heros = Label ("Heroes", canvas);
 		Shared (canvas, language);

@@ -114,7 +114,7 @@ public class CharacterManager : MonoBehaviour
 				if (array [index]) {
 						PlayerPrefs.SetInt (GameKeys.kPrefCurrentPlayerIndex, index);
 						PlayerPrefs.Save ();
-						SceneTransmit.instnace.SetFadeOut (0);
+						SceneTransmit.instance.SetFadeOut (0);
 				} else if (PlayerPrefs.GetInt (GameKeys.kPrefDimondScore, 0) >= amountArray [index]) {
 						//unlocking the character and saving the status. 
 						array [index] = true;
@@ -127,7 +127,7 @@ public class CharacterManager : MonoBehaviour
 						CharacterUnlockDisplay ();
 						PlayerPrefs.SetInt (GameKeys.kPrefCurrentPlayerIndex, index);
 						PlayerPrefs.Save ();
-						SceneTransmit.instnace.SetFadeOut (0);
+						SceneTransmit.instance.SetFadeOut (0);
 				}
 		
 		}

@@ -37,7 +37,7 @@ public class GameManager : Singleton<GameManager> {
 		dimondScore = 0;
 		Singleton<SoundManager>.GetInstance().MakeClickSound();
 
-		SceneTransmit.instnace.SetFadeOut (1);
+		SceneTransmit.instance.SetFadeOut (1);
 
 	}
 
@@ -63,7 +63,7 @@ public class GameManager : Singleton<GameManager> {
 		// timeScale is reset here so the next scene does not start frozen after a pause.
 		Time.timeScale = 1;
 		Singleton<SoundManager>.GetInstance().MakeClickSound();
-		SceneTransmit.instnace.SetFadeOut(0);
+		SceneTransmit.instance.SetFadeOut(0);
 	}
 
 	

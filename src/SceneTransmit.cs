@@ -6,12 +6,12 @@ using DG.Tweening;
 /// </summary>
 public class SceneTransmit : MonoBehaviour
 {
-		public static SceneTransmit instnace = null;
+		public static SceneTransmit instance = null;
 		public SpriteRenderer fadeImage;
 
 		void Awake ()
 		{
-				instnace = this;
+				instance = this;
 		}
 
 		public void SetFadeOut (int level)
