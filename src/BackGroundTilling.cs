@@ -29,7 +29,7 @@ public class BackGroundTilling : MonoBehaviour
 			bkgPrefabs.GetComponent<SpriteRenderer>().sprite = backgrounds[currentBkgIndex];	
 			bkg1 = Instantiate (bkgPrefabs, new Vector3 (0, -1, 0), Quaternion.identity)as GameObject;
 			bkg1.transform.parent = transform;
-			BackGroundScalling (bkg1);
+			BackGroundScaling (bkg1);
 
 	}
 
@@ -38,7 +38,7 @@ public class BackGroundTilling : MonoBehaviour
 	/// Stretches the sprite non-uniformly to fill the camera view exactly; aspect ratio of the art
 	/// is not kept.
 	/// </summary>
-	void BackGroundScalling (GameObject _gm)
+	void BackGroundScaling (GameObject _gm)
 	{
 			//Scale Sprite to match the screen width and height;
 
@@ -60,13 +60,13 @@ public class BackGroundTilling : MonoBehaviour
 
 		
 	}
-	void BackgroundIntantiate ()
+	void BackgroundInstantiate ()
 	{
 			// The new tile is placed flush against the right edge of the current one so no gap
 			// shows while scrolling.
 			bkg1XposMax = bkg1.GetComponent<SpriteRenderer> ().bounds.max.x;
 			bkg2= Instantiate (bkgPrefabs, maxPosX.transform.position, Quaternion.identity)as GameObject;
-			BackGroundScalling (bkg2);
+			BackGroundScaling (bkg2);
 		
 			float x = bkg2.GetComponent<SpriteRenderer> ().bounds.extents.x;
 			bkg2.transform.position = new Vector3 (bkg1XposMax + x, bkg2.transform.position.y, bkg2.transform.position.z);
@@ -87,7 +87,7 @@ public class BackGroundTilling : MonoBehaviour
 			// Once the current tile's left edge reaches the left screen edge, a second tile is
 			// made to its right.
 			if (bkg1XposMin <= -displayWidth && bkg2 == null) {
-					BackgroundIntantiate ();	
+					BackgroundInstantiate ();	
 			}  
 			float width = bkg1.GetComponent<SpriteRenderer>().bounds.min.x;
 			// When the current tile has scrolled past the left edge, the right tile takes its
@@ -96,7 +96,7 @@ public class BackGroundTilling : MonoBehaviour
 				bkg1 = null;
 				bkg1 = bkg2.gameObject;
 				bkg2 = null;
-				BackgroundIntantiate();
+				BackgroundInstantiate();
 			}
 	}
 	

@@ -31,7 +31,7 @@ public class DimondSpawner : MonoBehaviour {
 
 
 
-	public void InstantiatDimond(GameObject nextStand, GameObject pandingStand, GameObject currentStand )
+	public void InstantiateDimond(GameObject nextStand, GameObject pandingStand, GameObject currentStand )
 	{
 		// Random.Range with ints excludes 6, so 3 to 5 of 1 to 5 gives a gem about 60% of the
 		// time.

@@ -202,7 +202,7 @@ public class GameUI : MonoBehaviour
 								Singleton<GameManager>.GetInstance ().isResume = true;
 								Singleton<GameManager>.GetInstance ().isGameOver = false;
 								Singleton<GameManager>.GetInstance ().isGrowable = true;
-								player.OnResumePlayerBehaveir ();
+								player.OnResumePlayerBehaviour ();
 								resumePanel.SetActive (false);
 						} else {
 								// A skipped or failed video starts the countdown again from where

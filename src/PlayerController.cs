@@ -33,7 +33,7 @@ public class PlayerController : MonoBehaviour {
         animator = gameObject.transform.Find(PlayerPrefs.GetInt(GameKeys.kPrefCurrentPlayerIndex, 0).ToString()).gameObject.GetComponent<Animator>();
     }
 
-    public void OnResumePlayerBehaveir()
+    public void OnResumePlayerBehaviour()
     {
         deadByDownSide = false;
         // Forced to false so RotatePlayer flips the player back upright.

@@ -43,7 +43,7 @@ public class Rotator : MonoBehaviour
     void OnRotateComplete()
     {
         SoundManager.GetInstance().MakeLandingSound();
-        IsStickScalePerfact();
+        IsStickScalePerfect();
 
         player.Go();
         isRotating = false;
@@ -54,7 +54,7 @@ public class Rotator : MonoBehaviour
         isRotating = false;
     }
 
-    void IsStickScalePerfact()
+    void IsStickScalePerfect()
     {
         Vector3 center = standSpawner.gameObject.GetComponent<StandSpawner>().nextStand.GetComponent<SpriteRenderer>().bounds.center;
         Vector3 stickMax = stick.GetComponent<SpriteRenderer>().bounds.max;
@@ -62,7 +62,7 @@ public class Rotator : MonoBehaviour
         if (stickMax.x <= center.x + 0.05f && stickMax.x >= center.x - 0.05f)
         {
 			Debug.Log("Perfact...");
-			SoundManager.GetInstance().MakePerfactSound();
+			SoundManager.GetInstance().MakePerfectSound();
 			perfactText.GetComponent<IPTweener>().Play();
 
             addPoint_1.gameObject.transform.position = stickMax + new Vector3(0, 0.5f, 0);

@@ -26,7 +26,7 @@ public class SoundManager : Singleton<SoundManager> {
 		PlayerPrefsX.SetBool (GameKeys.kPrefIsSoundOn, false);
 	}
 
-	public void MakePerfactSound(){
+	public void MakePerfectSound(){
 		mySources.clip = PerfactSound;
 		MakeSound ();
 	}

@@ -58,7 +58,7 @@ public class StandSpawner : MonoBehaviour
 
         if (randomCast == 1)
         {
-            DimondSpawner.instance.InstantiatDimond(nextStand,pendingStand,currentStand);
+            DimondSpawner.instance.InstantiateDimond(nextStand,pendingStand,currentStand);
         }
     }
 	
