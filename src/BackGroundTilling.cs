@@ -42,8 +42,8 @@ public class BackGroundTilling : MonoBehaviour
 	{
 			//Scale Sprite to match the screen width and height;
 
-			float headerWidth = _gm.GetComponent<SpriteRenderer> ().bounds.size.x;
-			float headerHeight = _gm.GetComponent<SpriteRenderer> ().bounds.size.y;
+			float spriteWidth = _gm.GetComponent<SpriteRenderer> ().bounds.size.x;
+			float spriteHeight = _gm.GetComponent<SpriteRenderer> ().bounds.size.y;
 	
 			float worldScreenHeight = (Camera.main.orthographicSize * 2.0f);
 			// Same as orthographicSize * 2 * aspect; e.g. size 5 on a 1920x1080 landscape screen
@@ -53,8 +53,8 @@ public class BackGroundTilling : MonoBehaviour
 			Vector3 scale = Vector3.one;
 
 			
-				scale.x = (worldScreenWidth / headerWidth);
-				scale.y =(worldScreenHeight/ headerHeight);
+				scale.x = (worldScreenWidth / spriteWidth);
+				scale.y =(worldScreenHeight/ spriteHeight);
 
 				_gm.transform.localScale = scale;
 
@@ -89,10 +89,10 @@ public class BackGroundTilling : MonoBehaviour
 			if (bkg1XposMin <= -displayWidth && bkg2 == null) {
 					BackgroundInstantiate ();	
 			}  
-			float width = bkg1.GetComponent<SpriteRenderer>().bounds.min.x;
+			float leftEdge = bkg1.GetComponent<SpriteRenderer>().bounds.min.x;
 			// When the current tile has scrolled past the left edge, the right tile takes its
 			// place and a new one is queued after it.
-			if(width <= -displayWidth){
+			if(leftEdge <= -displayWidth){
 				bkg1 = null;
 				bkg1 = bkg2.gameObject;
 				bkg2 = null;

@@ -13,16 +13,16 @@ public class BackgroundScaling : MonoBehaviour {
 				// Collider size is used as the world size, so it must match the sprite's unscaled
 				// bounds.
 				float bkgWorldWidth = background.GetComponent<BoxCollider2D> ().size.x;
-				float bkgWorldheight = background.GetComponent<BoxCollider2D> ().size.y;
+				float bkgWorldHeight = background.GetComponent<BoxCollider2D> ().size.y;
 
 				float worldScreenHeight = Camera.main.orthographicSize * 2.0f;
 				float worldScreenWidth = worldScreenHeight * Camera.main.aspect;
 
 				// For example a collider 10 wide on a view 17.8 wide gives an x scale of 1.78.
-				float xSale = worldScreenWidth / bkgWorldWidth;
-				float ySale = worldScreenHeight / bkgWorldheight;
+				float xScale = worldScreenWidth / bkgWorldWidth;
+				float yScale = worldScreenHeight / bkgWorldHeight;
 
-				transform.localScale = new Vector3 (xSale, ySale, 1);
+				transform.localScale = new Vector3 (xScale, yScale, 1);
 		
 		} else if (Application.loadedLevel == 0) {
 			int index = Random.Range (0, backgrounds.Count);

@@ -31,16 +31,16 @@ public class DimondSpawner : MonoBehaviour {
 
 
 
-	public void InstantiateDimond(GameObject nextStand, GameObject pandingStand, GameObject currentStand )
+	public void InstantiateDimond(GameObject nextStand, GameObject pendingStand, GameObject currentStand )
 	{
 		// Random.Range with ints excludes 6, so 3 to 5 of 1 to 5 gives a gem about 60% of the
 		// time.
-		int ss = Random.Range( 1,6);
-		if(ss >=3)
+		int roll = Random.Range( 1,6);
+		if(roll >=3)
 		{
 
 			Vector3 nSprite = nextStand.GetComponent<SpriteRenderer> ().bounds.extents;
-			Vector3 pSprite = pandingStand.GetComponent<SpriteRenderer> ().bounds.min;
+			Vector3 pSprite = pendingStand.GetComponent<SpriteRenderer> ().bounds.min;
 			Vector3 cSprite = currentStand.GetComponent<SpriteRenderer>().bounds.extents;
 
 			Vector3 dimondPos1 = new Vector3(pSprite.x-0.5f, -3.3f, 0);
@@ -53,8 +53,8 @@ public class DimondSpawner : MonoBehaviour {
 			// margin each side.
 			float dimondMin = -screenWidth/2 + currentStand.GetComponent<BoxCollider2D>().size.x* transform.localScale.x/2 +0.2f;
 			float dimondMax = objX  - nSprite.x - 0.2f;
-			float randmDimondPos = Random.Range(dimondMin, dimondMax);
-			dimond.GetComponent<Stand>().DimondMoveToStart(randmDimondPos);
+			float randomDimondPos = Random.Range(dimondMin, dimondMax);
+			dimond.GetComponent<Stand>().DimondMoveToStart(randomDimondPos);
 			dimond.transform.parent = gameObject.transform;
 		} 
 

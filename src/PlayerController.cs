@@ -69,9 +69,9 @@ public class PlayerController : MonoBehaviour {
     {
         animator.SetBool("go", true);
 
-        float stickLength = stick.GetComponent<SpriteRenderer>().bounds.max.x; //Stick Right
+        float stickRight = stick.GetComponent<SpriteRenderer>().bounds.max.x;
 
-        print("stickLength " + stickLength);
+        print("stickRight " + stickRight);
 
         GameObject stand = standSpawner.nextStand;
 
@@ -84,9 +84,9 @@ public class PlayerController : MonoBehaviour {
 
         // Success needs the stick's right edge strictly inside the next stand's sprite bounds; an
         // edge exactly on either side counts as a miss.
-        if (stickLength > leftSide && stickLength < rightSide)
+        if (stickRight > leftSide && stickRight < rightSide)
         {
-            float stickWidthHalf = stick.GetComponent<BoxCollider2D>().size.y * stick.transform.localScale.y;
+            float stickLength = stick.GetComponent<BoxCollider2D>().size.y * stick.transform.localScale.y;
 
             // Stops goOffset short of the stand's right edge, so the walk ends still on the stand.
             float moveTarget = rightSide - goOffset ;
@@ -101,11 +101,11 @@ public class PlayerController : MonoBehaviour {
 
         else 
         {
-            float stickWidthHalf = stick.GetComponent<BoxCollider2D>().size.y * stick.transform.localScale.y;
+            float stickLength = stick.GetComponent<BoxCollider2D>().size.y * stick.transform.localScale.y;
 
             // On a miss the walk ends one stick size plus goOffset past the current position, so
             // AliveCheck finds the player off the stand and runs the fall.
-            float moveTarget = transform.position.x + stickWidthHalf + goOffset;
+            float moveTarget = transform.position.x + stickLength + goOffset;
 
             Singleton<GameManager>.GetInstance().playerCanRotate = true;
 

@@ -21,8 +21,8 @@ public class Rotator : MonoBehaviour
 
     public void Reset()
     {
-        float screenWidth = -Camera.main.orthographicSize * Camera.main.aspect + stand.GetComponent<BoxCollider2D>().size.x / 2;
-        transform.position = new Vector3(screenWidth, transform.position.y, transform.position.z);
+        float _x = -Camera.main.orthographicSize * Camera.main.aspect + stand.GetComponent<BoxCollider2D>().size.x / 2;
+        transform.position = new Vector3(_x, transform.position.y, transform.position.z);
     }
 
     public void Rotate()

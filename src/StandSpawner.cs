@@ -64,9 +64,9 @@ public class StandSpawner : MonoBehaviour
 	
 	private void StandCenterRedImage(GameObject _gm){
 
-		float topOfPlatfrom = (float)_gm.GetComponent<SpriteRenderer>().bounds.max.y - (float)redImage.GetComponent<SpriteRenderer>().bounds.extents.y;
-		float cextor = (float)_gm.GetComponent<SpriteRenderer>().bounds.center.x;
-		Vector3 pos = new Vector3 (cextor, topOfPlatfrom, 0);
+		float topOfPlatform = (float)_gm.GetComponent<SpriteRenderer>().bounds.max.y - (float)redImage.GetComponent<SpriteRenderer>().bounds.extents.y;
+		float centerX = (float)_gm.GetComponent<SpriteRenderer>().bounds.center.x;
+		Vector3 pos = new Vector3 (centerX, topOfPlatform, 0);
 		GameObject redImageTemp = GameObject.Instantiate(redImage, pos, Quaternion.identity) as GameObject;
 		redImageTemp.transform.SetParent(_gm.transform, true);
 	}

@@ -7,8 +7,8 @@ public class StickController : MonoBehaviour
     float length;
     PlayerController player;
     Vector3 originalPos;
-	float hight;
-	float wight;
+	float height;
+	float width;
     void Start()
     {
         player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
@@ -17,15 +17,15 @@ public class StickController : MonoBehaviour
         length = GetComponent<BoxCollider2D>().size.y;
         Reset();
 
-		hight = Camera.main.orthographicSize;
-		wight = (hight/Screen.height)*Screen.width;
-		Debug.Log ("hight"+hight);
+		height = Camera.main.orthographicSize;
+		width = (height/Screen.height)*Screen.width;
+		Debug.Log ("height"+height);
     }
 
     void Update()
     {
 		float topOfStick = ((float)GetComponent<SpriteRenderer>().bounds.max.y);
-		if (topOfStick <= hight && isScaling)
+		if (topOfStick <= height && isScaling)
 		{
 			Scale ();
 		} 
