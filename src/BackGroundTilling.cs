@@ -93,8 +93,7 @@ public class BackGroundTilling : MonoBehaviour
 			// When the current tile has scrolled past the left edge, the right tile takes its
 			// place and a new one is queued after it.
 			if(leftEdge <= -displayWidth){
-				bkg1 = null;
-				bkg1 = bkg2.gameObject;
+				bkg1 = bkg2;
 				bkg2 = null;
 				BackgroundInstantiate();
 			}

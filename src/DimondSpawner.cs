@@ -41,7 +41,6 @@ public class DimondSpawner : MonoBehaviour {
 
 			Vector3 nSprite = nextStand.GetComponent<SpriteRenderer> ().bounds.extents;
 			Vector3 pSprite = pendingStand.GetComponent<SpriteRenderer> ().bounds.min;
-			Vector3 cSprite = currentStand.GetComponent<SpriteRenderer>().bounds.extents;
 
 			Vector3 dimondPos1 = new Vector3(pSprite.x-0.5f, -3.3f, 0);
 			

@@ -86,8 +86,6 @@ public class PlayerController : MonoBehaviour {
         // edge exactly on either side counts as a miss.
         if (stickRight > leftSide && stickRight < rightSide)
         {
-            float stickLength = stick.GetComponent<BoxCollider2D>().size.y * stick.transform.localScale.y;
-
             // Stops goOffset short of the stand's right edge, so the walk ends still on the stand.
             float moveTarget = rightSide - goOffset ;
 
@@ -125,7 +123,6 @@ public class PlayerController : MonoBehaviour {
         float standWidthHalf = stand.GetComponent<SpriteRenderer>().bounds.extents.x;
 
         float leftSide = stand.transform.position.x - standWidthHalf;
-        float rightSide = stand.transform.position.x + standWidthHalf;
 
         // Returns true as soon as the player is within goOffset of the stand's left edge; the
         // right edge is not checked.

@@ -34,15 +34,6 @@ public class Stand : MonoBehaviour
 
     public void DimondMoveToStart(float x)
     {
-        float _x = -screenWidth / 2 + GetComponent<BoxCollider2D>().size.x * transform.localScale.x / 2;
-
-        GameObject _rotator = GameObject.Find("Rotator");
-
-        if (_rotator != null)
-        {
-            _x = _rotator.transform.position.x - GetComponent<BoxCollider2D>().size.x * transform.localScale.x / 2;
-        }
-
         transform.DOMoveX(x, 0.5f);
     }
 

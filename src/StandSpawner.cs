@@ -64,8 +64,8 @@ public class StandSpawner : MonoBehaviour
 	
 	private void StandCenterRedImage(GameObject _gm){
 
-		float topOfPlatform = (float)_gm.GetComponent<SpriteRenderer>().bounds.max.y - (float)redImage.GetComponent<SpriteRenderer>().bounds.extents.y;
-		float centerX = (float)_gm.GetComponent<SpriteRenderer>().bounds.center.x;
+		float topOfPlatform = _gm.GetComponent<SpriteRenderer>().bounds.max.y - redImage.GetComponent<SpriteRenderer>().bounds.extents.y;
+		float centerX = _gm.GetComponent<SpriteRenderer>().bounds.center.x;
 		Vector3 pos = new Vector3 (centerX, topOfPlatform, 0);
 		GameObject redImageTemp = GameObject.Instantiate(redImage, pos, Quaternion.identity) as GameObject;
 		redImageTemp.transform.SetParent(_gm.transform, true);

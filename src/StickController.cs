@@ -24,7 +24,7 @@ public class StickController : MonoBehaviour
 
     void Update()
     {
-		float topOfStick = ((float)GetComponent<SpriteRenderer>().bounds.max.y);
+		float topOfStick = GetComponent<SpriteRenderer>().bounds.max.y;
 		if (topOfStick <= height && isScaling)
 		{
 			Scale ();
